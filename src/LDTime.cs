@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class LDTime : MonoBehaviour
+{
+    public static LDTime Instance;
+    public float gameSpeed = 1;
+    private void Awake()
+    {
+        if (Instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
+        Instance = this;
+    }
+
+    private void OnEnable()
+    {
+        // Re-enabling reclaims the static Instance.
+        Instance = this;
+    }
+    void Update()
+    {
+
+    }
+}
