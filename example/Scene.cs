@@ -94,7 +94,7 @@ public class Scene
         s.player.chains = new Chain[4];
         for (int i = 0; i < 4; i++)
         {
-            Chain chain = Make("chain" + (i + 1), ship.transform).AddComponent<Chain>();
+            Chain chain = s.player.chains[i] = Make("chain" + (i + 1), ship.transform).AddComponent<Chain>();
             chain.parentOject = ship.transform;
             chain.hinge = Make("hinge", chain.transform).transform;
             chain.target = Make("target", chain.hinge).transform;

@@ -141,8 +141,9 @@ public class LDGameManager : MonoBehaviour
     void RestartGame()
     {
         _lives = 3;
-        _player.transform.position = Vector3.zero;
+        _ui.OnUpdateLives(_lives);
         _player.StartRespawn();
+        _player.transform.position = Vector3.zero;
         _chunkManager.Clear();
         _gameScene.SetActive(false);
         _titleScreen.SetActive(true);
@@ -150,12 +151,11 @@ public class LDGameManager : MonoBehaviour
         _returnIndex = 0;
         _capsulesCollected = 0;
         _gameLevel = 0;
-        // A local array that hides the field; it destroys Capsule components only, not their
-        // objects.
+        // A local array that hides the field; it destroys the capsules' objects.
         Capsule[] _capsuleList = _space.GetComponentsInChildren<Capsule>();
         for(int i = _capsuleList.Length - 1; i >= 0; i--)
         {
-            Destroy(_capsuleList[i]);
+            Destroy(_capsuleList[i].gameObject);
         }
         UpdateCapsules();
     }
