@@ -41,10 +41,9 @@ public class Enemy : MonoBehaviour
             _colorBody.color = Color.Lerp(_startColor, _hurtColor, _hurtTimer / 1f);
         }
 
-        // Casting to int truncates toward zero, so positions between -1 and 1 cell widths both map
-        // to cell 0.
-        int x = (int)(transform.position.x / LDGameManager.Instance.playAreaWidth);
-        int y = (int)(transform.position.y / LDGameManager.Instance.playAreaHeight);
+        // Rounds to the cell whose centre is nearest, as the player's chunk location does.
+        int x = Mathf.RoundToInt(transform.position.x / LDGameManager.Instance.playAreaWidth);
+        int y = Mathf.RoundToInt(transform.position.y / LDGameManager.Instance.playAreaHeight);
 
         Chunk chunk = LDGameManager.Instance.chunkMananger.GetChunkAt(x, y);
         if (chunk != null)

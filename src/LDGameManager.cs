@@ -226,9 +226,9 @@ public class LDGameManager : MonoBehaviour
 
     void UpdateChunkLocation()
     {
-        // Truncation makes chunk 0 twice as wide as other chunks, covering -13 to 13 on x.
-        int newX = (int)(_player.transform.position.x / playAreaWidth);
-        int newY = (int)(_player.transform.position.y / playAreaHeight);
+        // The nearest chunk centre wins, so every chunk covers half a play area on each side.
+        int newX = Mathf.RoundToInt(_player.transform.position.x / playAreaWidth);
+        int newY = Mathf.RoundToInt(_player.transform.position.y / playAreaHeight);
 
         if (newX != _playerChunkLocation.x || newY != _playerChunkLocation.y)
         {
