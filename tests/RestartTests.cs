@@ -1,7 +1,5 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 /// <summary>After a game over, the next game starts as the first did.</summary>
 public class RestartTests : GameTest
@@ -9,10 +7,8 @@ public class RestartTests : GameTest
     [Fact]
     public void CapsulesLeftInSpaceAreGoneAfterAGameOver()
     {
-        Play("click Play\naim 1280 360\nmove 1 0\nwait 0.5\nmove 0 0\nwait 1.5");
-        Spawn(scene.capsulePrefab, scene.player.transform.position);
-        Play("wait 0.1");
-        Capsule launched = scene.player.capsules[0];
+        Play(FlyOffBase);
+        Capsule launched = Tow();
         Play("launch\nmove -1 0\nwait 1\nmove 0 0\nwait 1");
         LoseAllLives();
         Play("click Play\nwait 0.1");
