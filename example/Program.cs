@@ -9,16 +9,14 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The host's part: builds the scene, then plays the player's typed commands, one a line, until the
-/// input ends or the game quits. `boss` as an argument adds the boss; a number seeds Random.
+/// input ends or the game quits. `boss` as an argument adds the boss; a number as the first seeds Random.
 /// </summary>
 public static class Program
 {
     public static void Main(string[] args)
     {
-        int seed = 1;
-        foreach (string arg in args)
-            int.TryParse(arg, out seed);
-        Scene scene = Scene.Build(seed == 0 ? 1 : seed, Array.IndexOf(args, "boss") >= 0);
+        int seed = args.Length > 0 && int.TryParse(args[0], out int first) ? first : 1;
+        Scene scene = Scene.Build(seed, Array.IndexOf(args, "boss") >= 0);
         Engine.Frame();
         Run(scene, Console.In);
     }

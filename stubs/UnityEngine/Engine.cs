@@ -284,7 +284,7 @@ namespace UnityEngine
         public static float time => (float)Engine.now;
     }
 
-    public enum KeyCode { None, Mouse0, Mouse1 }
+    public enum KeyCode { Mouse0, Mouse1 }
 
     public static class Input
     {
