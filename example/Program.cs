@@ -26,6 +26,12 @@ public static class Program
         bool quit = false;
         Action onQuit = () => quit = true;
         Application.quitting += onQuit;
+        TitleScreen title = scene.title;
+        var buttons = new Dictionary<string, Action>
+        {
+            ["Play"] = title.OnPlay, ["Options"] = title.OnOptions, ["HowToPlay"] = title.OnHowToPlay,
+            ["Back"] = title.OnBack, ["Quit"] = title.OnQuit,
+        };
         string line;
         while (!quit && (line = input.ReadLine()) != null)
         {
@@ -33,7 +39,7 @@ public static class Program
             try
             {
                 if (words.Length > 0)
-                    Do(scene, words);
+                    Do(scene, buttons, words);
             }
             catch (Exception e)
             {
@@ -43,15 +49,11 @@ public static class Program
         Application.quitting -= onQuit;
     }
 
-    static void Do(Scene scene, string[] words)
+    /// <summary>One command; `buttons` are the title screen's handlers that its buttons are wired to.</summary>
+    static void Do(Scene scene, Dictionary<string, Action> buttons, string[] words)
     {
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
         TitleScreen title = scene.title;
-        var buttons = new Dictionary<string, Action>
-        {
-            ["Play"] = title.OnPlay, ["Options"] = title.OnOptions, ["HowToPlay"] = title.OnHowToPlay,
-            ["Back"] = title.OnBack, ["Quit"] = title.OnQuit,
-        };
         GameObject label = words.Length > 1 && buttons.ContainsKey(words[1]) ? Label(words[1]) : null;
         switch (words[0])
         {

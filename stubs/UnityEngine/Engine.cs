@@ -23,7 +23,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in scene.ToList())
                 if (go.activeInHierarchy)
-                    foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
+                    foreach (MonoBehaviour mb in go.Behaviours())
                         if (!mb.awoken)
                             Wake(mb);
             foreach (MonoBehaviour mb in Live())
@@ -71,11 +71,7 @@ namespace UnityEngine
         /// <summary>A fresh scene: every object goes, with no message sent.</summary>
         public static void Unload()
         {
-            foreach (GameObject go in scene)
-            {
-                go.destroyed = true;
-                go.components.ForEach(c => c.destroyed = true);
-            }
+            scene.ForEach(Forget);
             scene.Clear();
             invokes.Clear();
             delayed.Clear();
@@ -100,7 +96,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<MonoBehaviour> Live()
-            => scene.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
+            => scene.ToList().SelectMany(g => g.Behaviours());
 
         static bool Runs(MonoBehaviour mb) => mb.awoken && !mb.destroyed && mb.isActiveAndEnabled;
 
@@ -117,7 +113,7 @@ namespace UnityEngine
         {
             foreach (Transform t in root.transform.Tree())
                 if (t.gameObject.activeInHierarchy)
-                    foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+                    foreach (MonoBehaviour mb in t.gameObject.Behaviours())
                         if (!mb.awoken)
                             Wake(mb);
                         else if (mb.enabled)
@@ -143,7 +139,7 @@ namespace UnityEngine
 
         static void SendAll(GameObject go, string message, object arg)
         {
-            foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour mb in go.Behaviours())
                 if (mb.awoken)
                     Send(mb, message, arg);
         }
@@ -156,20 +152,25 @@ namespace UnityEngine
                 doomed.Add(target);
         }
 
+        static void Forget(GameObject go)
+        {
+            go.destroyed = true;
+            go.components.ForEach(c => c.destroyed = true);
+        }
+
         static void DestroyNow(Object target)
         {
             if (target is GameObject go)
             {
                 List<Transform> tree = go.transform.Tree().ToList();
                 foreach (Transform t in tree)
-                    foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+                    foreach (MonoBehaviour mb in t.gameObject.Behaviours())
                         if (mb.awoken)
                             Send(mb, "OnDestroy");
                 go.transform.parent?.children.Remove(go.transform);
                 foreach (Transform t in tree)
                 {
-                    t.gameObject.destroyed = true;
-                    t.gameObject.components.ForEach(c => c.destroyed = true);
+                    Forget(t.gameObject);
                     scene.Remove(t.gameObject);
                 }
             }
@@ -186,11 +187,10 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var clones = new Dictionary<Object, Object>();
-            GameObject root = Clone(source, clones);
+            GameObject root = Clone(source, parent, clones);
             root.name = source.name + "(Clone)";
             foreach (var pair in clones.Where(p => p.Key is Component && !(p.Key is Transform)).ToList())
                 CopyFields(pair.Key, pair.Value, clones);
-            root.transform.SetParent(parent);
             root.transform.position = position;
             root.transform.rotation = rotation;
             if (root.activeInHierarchy)
@@ -198,9 +198,10 @@ namespace UnityEngine
             return (T)clones[original];
         }
 
-        static GameObject Clone(GameObject source, Dictionary<Object, Object> clones)
+        static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> clones)
         {
             var copy = new GameObject(source.name) { tag = source.tag, activeSelf = source.activeSelf };
+            copy.transform.SetParent(parent);
             clones[source] = copy;
             clones[source.transform] = copy.transform;
             copy.transform.localPosition = source.transform.localPosition;
@@ -209,12 +210,7 @@ namespace UnityEngine
             foreach (Component c in source.components.Where(c => !(c is Transform)))
                 clones[c] = copy.Attach((Component)System.Activator.CreateInstance(c.GetType(), true));
             foreach (Transform child in source.transform.children)
-            {
-                Transform childCopy = Clone(child.gameObject, clones).transform;
-                childCopy.parent = copy.transform;
-                childCopy.localPosition = child.localPosition;
-                childCopy.angle = child.angle;
-            }
+                Clone(child.gameObject, copy.transform, clones);
             return copy;
         }
 

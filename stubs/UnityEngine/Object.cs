@@ -61,6 +61,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        /// <summary>A snapshot of the object's behaviours, safe while messages add or remove some.</summary>
+        internal List<MonoBehaviour> Behaviours() => components.OfType<MonoBehaviour>().ToList();
         public T AddComponent<T>() where T : Component, new() => Attach(new T());
     }
 
