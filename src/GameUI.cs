@@ -40,10 +40,10 @@ public class GameUI : MonoBehaviour
 
     _miniMapLocator.gameObject.SetActive(Vector3.Distance(_player.transform.position, _player.respawnLocation.transform.position) >= 10.0f);
 
-    // Converts radians to degrees; the extra 90 degrees aligns the arrow sprite, which points up
+    // Converts radians to degrees; taking 90 degrees off aligns the arrow sprite, which points up
     // at zero rotation.
     float angle = 57.29578f * Mathf.Atan2(_player.respawnLocation.transform.position.y - _player.transform.position.y, _player.respawnLocation.transform.position.x - _player.transform.position.x);
-    _miniMapLocator.rotation = Quaternion.Euler(0.0f, 0.0f, angle + 90.0f);
+    _miniMapLocator.rotation = Quaternion.Euler(0.0f, 0.0f, angle - 90.0f);
   }
 
   public void OnUpdateChunkLocation()

@@ -107,8 +107,9 @@ public class LDGameManager : MonoBehaviour
     }
     private void OnEnable()
     {
-        // Unlike Awake, OnEnable always takes over Instance, even for a duplicate.
-        Instance = this;
+        // Like Awake, OnEnable leaves Instance to the first manager, so a duplicate never takes it.
+        if (Instance == null)
+            Instance = this;
         _ui.OnUpdateLives(_lives);
     }
 

@@ -17,8 +17,9 @@ public class LDTime : MonoBehaviour
 
     private void OnEnable()
     {
-        // Re-enabling reclaims the static Instance.
-        Instance = this;
+        // Re-enabling reclaims the static Instance when no other LDTime holds it.
+        if (Instance == null)
+            Instance = this;
     }
     void Update()
     {

@@ -143,7 +143,7 @@ public class JobTests : GameTest
         Assert.Contains("sound: EnemyEvolved", Play("wait 0.1"));
         Assert.Same(scene.enemyPrefabs[1], scene.manager.GetEnemy());
         scene.player.transform.position = new Vector3(12, 0);
-        Assert.Contains("home arrow: 270°", Play("wait 0.1\nshow"));
+        Assert.Contains("home arrow: 90°", Play("wait 0.1\nshow"));
     }
 
     [Fact]

@@ -53,4 +53,15 @@ public class RuleTests : GameTest
             Assert.True(!c.right || c.right.left == c);
         }
     }
+
+    [Fact]
+    public void ASecondTimeOrManagerLeavesTheFirstInCharge()
+    {
+        LDTime time = LDTime.Instance;
+        Spawn(time.gameObject, Vector3.zero);
+        Spawn(scene.manager.gameObject, Vector3.zero);
+        Play("click Play\nwait 0.1");
+        Assert.Same(time, LDTime.Instance);
+        Assert.Same(scene.manager, LDGameManager.Instance);
+    }
 }
