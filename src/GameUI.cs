@@ -42,7 +42,7 @@ public class GameUI : MonoBehaviour
 
     // Converts radians to degrees; taking 90 degrees off aligns the arrow sprite, which points up
     // at zero rotation.
-    float angle = 57.29578f * Mathf.Atan2(_player.respawnLocation.transform.position.y - _player.transform.position.y, _player.respawnLocation.transform.position.x - _player.transform.position.x);
+    float angle = Mathf.Rad2Deg * Mathf.Atan2(_player.respawnLocation.transform.position.y - _player.transform.position.y, _player.respawnLocation.transform.position.x - _player.transform.position.x);
     _miniMapLocator.rotation = Quaternion.Euler(0.0f, 0.0f, angle - 90.0f);
   }
 
