@@ -61,7 +61,7 @@ public class Chunk : MonoBehaviour
         {
             // The enemy prefab comes from the game manager so the current level decides its
             // strength; enemyPrefab on this chunk goes unused.
-            Enemy enemy = Instantiate(LDGameManager.Instance.GetEnemy(), new Vector3(Random.Range(-3,3) + pos.x, Random.Range(-1.5f,1.5f) + pos.y, 0), Quaternion.Euler(0,0,0), transform);
+            Instantiate(LDGameManager.Instance.GetEnemy(), new Vector3(Random.Range(-3,3) + pos.x, Random.Range(-1.5f,1.5f) + pos.y, 0), Quaternion.Euler(0,0,0), transform);
         }
     }
     void GenerateCapsules()
@@ -72,7 +72,7 @@ public class Chunk : MonoBehaviour
         {
             // Random.Range(-3, 3) uses integers, so x offsets are only -3 to 2, while y offsets
             // are continuous.
-            Capsule capsule = Instantiate(capsulePrefab, new Vector3(Random.Range(-3, 3) + pos.x, Random.Range(-1.5f, 1.5f) + pos.y, 0), Quaternion.Euler(0, 0, 0), transform);
+            Instantiate(capsulePrefab, new Vector3(Random.Range(-3, 3) + pos.x, Random.Range(-1.5f, 1.5f) + pos.y, 0), Quaternion.Euler(0, 0, 0), transform);
         }
     }
 

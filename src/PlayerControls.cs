@@ -58,7 +58,7 @@ public class PlayerControls : MonoBehaviour
         {
             // Bullets are parented to the ship's parent so they do not follow the ship after
             // firing.
-            BulletScript bullet = Instantiate(bulletInstance, transform.position, transform.rotation, transform.parent);
+            Instantiate(bulletInstance, transform.position, transform.rotation, transform.parent);
             LDAudioManager.Instance.PlaySfx(Audio.AudioFile.Shoot);
         }
 
