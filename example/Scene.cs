@@ -127,7 +127,7 @@ public class Scene
             }
             s.boss = Add<BossType1>(boss, "_colorBody", boss.AddComponent<SpriteRenderer>(), "_startColor", White,
                 "_hurtColor", Red, "_bodyParts", tail.ToArray());
-            Add<BossAi>(boss, "_travelSpeed", 30f, "_tail", tail.ToArray(), "_rigidbody", boss.AddComponent<Rigidbody2D>());
+            Add<BossAI>(boss, "_travelSpeed", 30f, "_tail", tail.ToArray(), "_rigidbody", boss.AddComponent<Rigidbody2D>());
             Collider(boss, 1, false);
         }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class BossAi : MonoBehaviour
+public class BossAI : MonoBehaviour
 {
     [SerializeField]
     float _travelSpeed = 30;
