@@ -147,9 +147,9 @@ public class Player : MonoBehaviour
       capsules.Remove(capsule);
   }
 
-  void OnCollisionEnter2D(Collision2D collider)
+  void OnCollisionEnter2D(Collision2D collision)
   {
-    switch(collider.gameObject.tag)
+    switch(collision.gameObject.tag)
     {
       case "Enemy":
         // Capsules are detached before the list is cleared so they stay in the world after the
